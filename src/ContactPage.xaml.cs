@@ -344,5 +344,66 @@ namespace RalteVan.Views
                 LayoutResponse.IsVisible = true;
             }
         }
+
+        /// <summary>
+        /// Wires the send button and fills the line picker with the app's lines, downloading them
+        /// when Linhas has not done so yet.
+        /// </summary>
+        async void In_Command()
+        {
+            ButtonSend.Clicked += ButtonSend_Clicked;
+            var app = (App)Application.Current;
+            try
+            {
+                await app.UpdateLines(false);
+            }
+            catch (Exception)
+            {
+                // The line is optional: without the download the picker stays empty.
+            }
+            PickerLine.ItemsSource = app.Lines.Select(line => line.LinhaDescricao).ToList();
+        }
+
+        async void ButtonSend_Clicked(object sender, EventArgs e)
+        {
+            if (PickerType.SelectedIndex < 0 || PickerSubject.SelectedIndex < 0 || string.IsNullOrWhiteSpace(EditorMessage.Text))
+            {
+                await DisplayAlert("Fale Conosco", "Escolha o tipo e o assunto e digite sua mensagem.", "OK");
+                return;
+            }
+            LoadingSend.IsVisible = true;
+            ButtonSend.IsEnabled = false;
+            try
+            {
+                await WebService.SendMessage(new
+                {
+                    // Name, e-mail and telephone are disabled exactly while the anonymous switch is on.
+                    FlAnonimo = !EntryName.IsEnabled,
+                    Nome = EntryName.Text,
+                    Email = EntryEmail.Text,
+                    Telefone = EntryTelephone.Text,
+                    FlRetorno = SwitchResponse.IsToggled,
+                    Tipo = PickerType.SelectedItem,
+                    Assunto = PickerSubject.SelectedItem,
+                    NumeroVeiculo = EntryBus.Text,
+                    LinhaDescricao = PickerLine.SelectedItem,
+                    Data = DatePicker.Date.ToString("dd/MM/yyyy"),
+                    Horario = TimePicker.Time.ToString(@"hh\:mm\:ss"),
+                    Mensagem = EditorMessage.Text
+                });
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("Fale Conosco", "Não foi possível enviar a mensagem. Tente novamente.", "OK");
+                return;
+            }
+            finally
+            {
+                LoadingSend.IsVisible = false;
+                ButtonSend.IsEnabled = true;
+            }
+            await DisplayAlert("Fale Conosco", "Mensagem enviada. Obrigado!", "OK");
+            await Navigation.PopAsync();
+        }
     }
 }
