@@ -31,7 +31,7 @@ namespace RalteVan.Views
         {
             // The layout must exist before anything that touches these fields runs.
             this.InitializeComponent();
-            In_Command();
+            InitializeForm();
         }
 
         /// <summary>
@@ -349,7 +349,7 @@ namespace RalteVan.Views
         /// Wires the send button and fills the line picker with the app's lines, downloading them
         /// when Linhas has not done so yet.
         /// </summary>
-        async void In_Command()
+        async void InitializeForm()
         {
             ButtonSend.Clicked += ButtonSend_Clicked;
             var app = (App)Application.Current;
