@@ -37,14 +37,14 @@ namespace RalteVan.Views
 
         async void ListViewLines_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            var sel_Line = e.SelectedItem as Models.Line;
-            if (sel_Line != null)
+            var line = e.SelectedItem as Models.Line;
+            if (line != null)
             {
                 // Clearing the selection lets the same line be picked again; the handler then
                 // re-fires with a null item, which the null check skips.
                 ListViewLines.SelectedItem = null;
 
-                await app.OpenModal(new RoutesPage(app, sel_Line.LsRoteiro));
+                await app.OpenModal(new RoutesPage(app, line.LsRoteiro));
             }
         }
 
