@@ -1,3 +1,4 @@
+using RalteVan.Services;
 using RalteVan.ViewModels;
 using System;
 using Xamarin.Forms;
@@ -32,7 +33,7 @@ namespace RalteVan.Views
             if (app.Lines.Count > 0)
                 linesViewModel.GetLinesFromApp();
             else
-                linesViewModel.GetLinesFromService("http://api.example/Mobile/YOUR_CLIENT_KEY/PontoParadaMobile/RetornarInformacoesJson");
+                linesViewModel.GetLinesFromService(WebService.LinesUrl);
         }
 
         async void ListViewLines_ItemSelected(object sender, SelectedItemChangedEventArgs e)
