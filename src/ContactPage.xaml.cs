@@ -316,7 +316,7 @@ namespace RalteVan.Views
         /// Toggling anonymity either way clears name, e-mail and telephone, so typed data never
         /// carries across a mode change.
         /// </summary>
-        void Anonymous_Toggled(System.Object sender, Xamarin.Forms.ToggledEventArgs e)
+        void Anonymous_Toggled(object sender, ToggledEventArgs e)
         {
             if (e.Value == true)
             {
